@@ -4,7 +4,7 @@ sealed class Program
 	static Program() { }
 
 	[System.STAThread()]
-	public static void Run(string[] args)
+	public static void Main(string[] args)
 	{
 		// The directory of the entry assembly is passed as the script's root directory.
 		PHP.Core.ScriptContext.RunApplication(new PHP.Core.MainRoutineDelegate(App.Scripts.QuickPassScript.RunScript), "quickpass.php", System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location));
