@@ -222,26 +222,22 @@ namespace App.Scripts
         global::PHP.Core.Operators.SetVariable(@___context, @locals, "passvar", (object)(global::PHP.Core.ScriptContext.CallValue(@locals, (global::PHP.Core.NamingContext)null, (object)"generateRandomString", (string)null, ref generateRandomStringSite, @___context)));
         @___context.Stack.AddFrame();
         global::PHP.Core.ScriptContext.CallVoid(@locals, (global::PHP.Core.NamingContext)null, (object)"clearStdin", (string)null, ref clearStdinSite4, @___context);
-        object[] __g0_args=new object[]{"Generated pass: ", global::PHP.Core.Operators.GetVariable(@___context, @locals, "passvar"), @___context.GetConstantValue("PHP_EOL", null)};
-        global::PHP.Core.ScriptContext.Echo(__g0_args[0],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g0_args[1],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g0_args[2],@___context);
-        object[] __g1_args=new object[]{@___context.GetConstantValue("PHP_EOL", null), @___context.GetConstantValue("PHP_EOL", null), @___context.GetConstantValue("PHP_EOL", null), @___context.GetConstantValue("PHP_EOL", null)};
-        global::PHP.Core.ScriptContext.Echo(__g1_args[0],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g1_args[1],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g1_args[2],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g1_args[3],@___context);
-        object[] __g2_args=new object[]{@___context.GetConstantValue("PHP_EOL", null), @___context.GetConstantValue("PHP_EOL", null), @___context.GetConstantValue("PHP_EOL", null), @___context.GetConstantValue("PHP_EOL", null)};
-        global::PHP.Core.ScriptContext.Echo(__g2_args[0],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g2_args[1],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g2_args[2],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g2_args[3],@___context);
+        global::PHP.Core.ScriptContext.Echo("Generated pass: ",@___context);
+        global::PHP.Core.ScriptContext.Echo(global::PHP.Core.Operators.GetVariable(@___context, @locals, "passvar"),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
         // The password is piped through the shell to the clip command. The characters come only
         // from letters and digits, so the password adds no shell metacharacters.
         global::PHP.Library.Shell.Exec(global::PHP.Core.Convert.ObjectToString(global::PHP.Core.Operators.Concat(new object[]{"echo ", global::PHP.Core.Operators.GetVariable(@___context, @locals, "passvar"), "| clip"})));
-        object[] __g3_args=new object[]{"(Copied to clipboard)", @___context.GetConstantValue("PHP_EOL", null)};
-        global::PHP.Core.ScriptContext.Echo(__g3_args[0],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g3_args[1],@___context);
+        global::PHP.Core.ScriptContext.Echo("(Copied to clipboard)",@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
         // The file is written only when the label still has at least one character after
         // whitespace removal.
         if ((bool)(((int)global::PHP.Core.PhpComparer.CompareOp(global::PHP.Library.PhpStrings.Length(global::PHP.Core.Operators.GetVariable(@___context, @locals, "linefor")), (int)(0))) > 0))
@@ -249,13 +245,11 @@ namespace App.Scripts
           // The path is relative to the current working directory. A label "mail" writes
           // "Vault\mail.pass", replacing any earlier password saved under that label.
           global::PHP.Library.PhpFile.WriteContents(global::PHP.Core.Convert.ObjectToString(global::PHP.Core.Operators.Concat(new object[]{"Vault\\", global::PHP.Core.Operators.GetVariable(@___context, @locals, "linefor"), ".pass"})), global::PHP.Core.Operators.GetVariable(@___context, @locals, "passvar"));
-          object[] __g4_args=new object[]{"(Saved to vault)", @___context.GetConstantValue("PHP_EOL", null)};
-          global::PHP.Core.ScriptContext.Echo(__g4_args[0],@___context);
-          global::PHP.Core.ScriptContext.Echo(__g4_args[1],@___context);
+          global::PHP.Core.ScriptContext.Echo("(Saved to vault)",@___context);
+          global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
         }
-        object[] __g5_args=new object[]{@___context.GetConstantValue("PHP_EOL", null), "QuickPass by JalvaRex"};
-        global::PHP.Core.ScriptContext.Echo(__g5_args[0],@___context);
-        global::PHP.Core.ScriptContext.Echo(__g5_args[1],@___context);
+        global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
+        global::PHP.Core.ScriptContext.Echo("QuickPass by JalvaRex",@___context);
         // Reading one more line makes the program wait for Enter before it exits, which keeps the
         // password visible in the console window.
         global::PHP.Core.Operators.SetVariable(@___context, @locals, "handlehalt", (object)(((object)global::PHP.Library.PhpFile.Open("php://stdin", "r")) ?? ((object)false)));
