@@ -61,7 +61,7 @@ namespace App.Scripts
       {
         // Printing 50 blank lines pushes earlier prompts and input off the visible console, so the
         // password is shown on an otherwise empty screen.
-        for (object /* LOCAL: i: mixed */ i=0; ((int)global::PHP.Core.PhpComparer.CompareOp(i, (int)(50), (bool)(false))) < 0; i=global::PHP.Core.Operators.Increment(i))
+        for (object /* LOCAL: i: mixed */ i=0; global::PHP.Core.PhpComparer.CompareOp(i, 50, false) < 0; i=global::PHP.Core.Operators.Increment(i))
         {
           global::PHP.Core.ScriptContext.Echo("\r\n",@___context);
         }
@@ -85,17 +85,17 @@ namespace App.Scripts
       {
         // When no argument is passed the length is 10. Main always passes one, so the default
         // applies only to other callers.
-        if (length!=(object)global::PHP.Core.Arg.Default) length=global::PHP.Core.PhpVariable.Copy(length, global::PHP.Core.CopyReason.PassedByCopy); else length=(int)(10);
-        object /* LOCAL: characters: mixed */ characters=(string)("0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ");
+        if (length!=(object)global::PHP.Core.Arg.Default) length=global::PHP.Core.PhpVariable.Copy(length, global::PHP.Core.CopyReason.PassedByCopy); else length=10;
+        object /* LOCAL: characters: mixed */ characters="0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
         object /* LOCAL: charactersLength: mixed */ charactersLength=global::PHP.Library.PhpStrings.Length(characters);
-        object /* LOCAL: randomString: mixed */ randomString=(string)("");
+        object /* LOCAL: randomString: mixed */ randomString="";
         // The loop runs once per character. A length of zero or less runs it zero times and
         // returns an empty string.
-        for (object /* LOCAL: i: mixed */ i=0; ((int)global::PHP.Core.PhpComparer.CompareOp(i, length, (bool)(false))) < 0; i=global::PHP.Core.Operators.Increment(i))
+        for (object /* LOCAL: i: mixed */ i=0; global::PHP.Core.PhpComparer.CompareOp(i, length, false) < 0; i=global::PHP.Core.Operators.Increment(i))
         {
           // The index is drawn from 0 to charactersLength - 1, which is 0..61 for this
           // 62-character alphabet, so it never runs past the string.
-          object /* LOCAL: randomCharacter: mixed */ randomCharacter=global::PHP.Core.Operators.GetItem(characters, (int)(SecureRandom(0, ((int)global::PHP.Core.Convert.ObjectToInteger((object)global::PHP.Core.Operators.Subtract(charactersLength, (int)(1)))))), global::PHP.Core.Operators.GetItemKinds.Get);
+          object /* LOCAL: randomCharacter: mixed */ randomCharacter=global::PHP.Core.Operators.GetItem(characters, SecureRandom(0, global::PHP.Core.Convert.ObjectToInteger(global::PHP.Core.Operators.Subtract(charactersLength, 1))), global::PHP.Core.Operators.GetItemKinds.Get);
           randomString=global::PHP.Core.Operators.Append(randomString, randomCharacter);
         }
         return randomString;
@@ -211,10 +211,10 @@ namespace App.Scripts
       @___context.Stack.AddFrame();
       global::PHP.Core.ScriptContext.CallVoid(@locals, (global::PHP.Core.NamingContext)null, (object)"clearStdin", (string)null, ref clearStdinSite3, @___context);
       // A zero length, which includes empty and non-numeric input, is replaced by 24.
-      if ((bool)global::PHP.Core.PhpComparer.CompareEq((object)(global::PHP.Core.Convert.ObjectToInteger(global::PHP.Core.Operators.GetVariable(@___context, @locals, "line"))), (int)(0))) global::PHP.Core.Operators.SetVariable(@___context, @locals, "line", (int)(24));
+      if (global::PHP.Core.PhpComparer.CompareEq(global::PHP.Core.Convert.ObjectToInteger(global::PHP.Core.Operators.GetVariable(@___context, @locals, "line")), 0)) global::PHP.Core.Operators.SetVariable(@___context, @locals, "line", 24);
       // After the replacement above, only an input that still converts to 0 reaches the abort
       // branch. Negative numbers are truthy and pass this check.
-      if ((bool)global::PHP.Core.Convert.ObjectToBoolean(global::PHP.Core.Convert.ObjectToInteger(global::PHP.Core.Operators.GetVariable(@___context, @locals, "line"))))
+      if (global::PHP.Core.Convert.ObjectToBoolean(global::PHP.Core.Convert.ObjectToInteger(global::PHP.Core.Operators.GetVariable(@___context, @locals, "line"))))
       {
         // The integer length is pushed as the single argument of generateRandomString. It is
         // consumed by PeekValueOptional(1) in the stub.
@@ -240,7 +240,7 @@ namespace App.Scripts
         global::PHP.Core.ScriptContext.Echo(@___context.GetConstantValue("PHP_EOL", null),@___context);
         // The file is written only when the label still has at least one character after
         // whitespace removal.
-        if ((bool)(((int)global::PHP.Core.PhpComparer.CompareOp(global::PHP.Library.PhpStrings.Length(global::PHP.Core.Operators.GetVariable(@___context, @locals, "linefor")), (int)(0))) > 0))
+        if (global::PHP.Core.PhpComparer.CompareOp(global::PHP.Library.PhpStrings.Length(global::PHP.Core.Operators.GetVariable(@___context, @locals, "linefor")), 0) > 0)
         {
           // The path is relative to the current working directory. A label "mail" writes
           // "Vault\mail.pass", replacing any earlier password saved under that label.
